@@ -259,19 +259,19 @@ public class Controller : MonoBehaviour {
 	
 	public void Update(){
 		
-		// Escape only flips isGamePaused; unlike the on-screen pause button it leaves
-		// Time.timeScale unchanged.
 		if (Input.GetKeyDown(KeyCode.Escape)){
          // Check if game is over, this is important because we dont want the player to be able to pause a game that is over.
          if(!isGameOver && !isGamePaused)
          {
 			if(PlayerPrefs.GetInt("sound")==0)audio.PlayOneShot(hit_sound);
             isGamePaused = true;
+            Time.timeScale = 0;
          }
 			else if(!isGameOver && isGamePaused)
          {
 			if(PlayerPrefs.GetInt("sound")==0)audio.PlayOneShot(hit_sound);
             isGamePaused = false;
+            Time.timeScale = 1;
          }
 		
 		}

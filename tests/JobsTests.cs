@@ -229,6 +229,19 @@ public class JobsTests {
 	}
 
 	[Fact]
+	public void EscapeResumesTimeAfterThePauseButton() {
+		Run("play 0 1", "tap 1170 60", "tap 640 45", "escape");
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(Shown("texture gamepaused "));
+		// Power 2 at 15 degrees down: pulled back by 400 x 2, pushed by 1000 x 2 0.4 s later.
+		Run("hold 1216 736 0.4", "wait 0.4");
+		Assert.Equal(-1200 * System.Math.Cos(System.Math.PI / 12), Cue.rigidbody.velocity.x, 2);
+		Run("escape");
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(Shown("texture gamepaused "));
+	}
+
+	[Fact]
 	public void EndScreensOfferTheirWaysOnAndShowTheInterstitialOnce() {
 		Run("play 0 1", "tap 1170 60");
 		for (int i = 0; i < 6; i++) Next();
