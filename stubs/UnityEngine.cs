@@ -30,7 +30,7 @@ public struct Vector3 {
 
 // Only the identity rotation is passed (to the GUI matrix).
 public struct Quaternion {
-	public float x, y, z, w;
+	public float w;
 	public static Quaternion identity { get { return new Quaternion { w = 1 }; } }
 }
 
@@ -244,7 +244,7 @@ public static class GUI {
 
 public enum KeyCode { None = 0, Escape = 27 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began, Moved, Ended }
 
 public struct Touch {
 	public Vector2 position, deltaPosition;

@@ -22,6 +22,12 @@ public class JobsTests {
 
 	static void Next() { Run("set next", "wait 0.02"); }
 
+	// Level 3 won with its first shot.
+	static void ClearLevelThree() {
+		Run("play 1 3", "tap 1170 60", "pot ball_3", "pot ball_4", "pot ball_5");
+		Next();
+	}
+
 	static bool Shown(string start) { return GUI.drawn.Any(d => d.StartsWith(start)); }
 
 	static void Near(Vector3 expected, Vector3 actual) {
@@ -176,8 +182,7 @@ public class JobsTests {
 		Run("set gyaa");
 		Next();
 		Assert.Equal(6, Shots);
-		Run("play 1 3", "tap 1170 60", "pot ball_3", "pot ball_4", "pot ball_5");
-		Next();
+		ClearLevelThree();
 		Assert.Equal(1, PlayerPrefs.GetInt("4"));
 		Assert.Equal(0, Time.timeScale);
 		Assert.True(Shown("texture pass "));
@@ -243,14 +248,14 @@ public class JobsTests {
 
 	[Fact]
 	public void EndScreensOfferTheirWaysOnAndShowTheInterstitialOnce() {
+		Engine.log.Clear();
 		Run("play 0 1", "tap 1170 60");
 		for (int i = 0; i < 6; i++) Next();
 		Run("wait 0.1");
 		Assert.Single(Engine.log, "AdsManager.ShowUnityInterstitial");
 		Run("tap 640 545", "wait 0.02");
 		Assert.Equal(7, Shots);
-		Run("play 1 3", "tap 1170 60", "pot ball_3", "pot ball_4", "pot ball_5");
-		Next();
+		ClearLevelThree();
 		Run("tap 965 525", "wait 0.02");
 		Assert.Equal(4, Controller.level_no);
 		Assert.NotNull(GameObject.Find("level4(Clone)"));
