@@ -127,7 +127,6 @@ public static class Host {
 		Controller c = controller = cam.AddComponent<Controller>();
 		c.lr = cam.AddComponent<LineRenderer>();
 		c.top_cam = new GameObject("Top Camera");
-		c.top_cam.AddComponent<Camera>();
 		c.danda = new GameObject("danda");
 		c.danda.AddComponent<Rigidbody>();
 		c.ball_pre = Engine.Asset(Ball("cue_ball", 44, -18));
