@@ -580,14 +580,11 @@ public class Controller : MonoBehaviour {
 	GUI.DrawTexture(new Rect(native_width/2-(gameover.width/2), 200, gameover.width, gameover.height), gameover);
 	if(ywyl)
 	GUI.Label (new Rect(0,340,1280,100), "YOU WIN...",newStyle);
-	else{
-	
+	else
 	GUI.Label (new Rect(0,340,1280,100), "YOU LOSE...",newStyle);
 	if(GUI.Button (new Rect((native_width/2)-125,470,250,150), "", restart)){
 	if(PlayerPrefs.GetInt("sound")==0)audio.PlayOneShot(hit_sound);
 	Application.LoadLevel (Application.loadedLevelName);
-	}
-	
 	}
 	
 	}
@@ -711,11 +708,11 @@ public class Controller : MonoBehaviour {
 	Touch touch = Input.GetTouch(0);
 	TouchPhase phase = Input.GetTouch(0).phase;
 	if (phase == TouchPhase.Moved){ 
-	// Touch positions are raw screen pixels with y counted from the bottom, while the GUI matrix
-	// is scaled; 750 minus y turns it toward GUI's top-down axis.
+	// Touch positions are screen pixels with y counted from the bottom: the GUI scale brings them
+	// to the layout, and 750 minus y turns it toward GUI's top-down axis.
 	mpos = touch.position;
-	hph = mpos.x;
-	hpv = 750-mpos.y;
+	hph = mpos.x/scaleX;
+	hpv = 750-mpos.y/scaleY;
 	}
 	
 	}

@@ -139,6 +139,14 @@ public class JobsTests {
 		Assert.Equal(160 / 260f, Host.bounce.bounciness, 3);
 		Next();
 		Assert.Equal(0.5f, Host.bounce.bounciness);
+		// On a 640x400 screen the same spot is half the pixels.
+		Screen.width = 640;
+		Screen.height = 400;
+		try {
+			Run("tap 30 300", "drag 320 200 0 -5 5");
+			Assert.True(Shown("texture dot (640, 400, 60, 60)"));
+		}
+		finally { Screen.width = 1280; Screen.height = 800; }
 	}
 
 	[Fact]
@@ -253,6 +261,12 @@ public class JobsTests {
 		for (int i = 0; i < 6; i++) Next();
 		Run("wait 0.1");
 		Assert.Single(Engine.log, "AdsManager.ShowUnityInterstitial");
+		Run("tap 640 545", "wait 0.02");
+		Assert.Equal(7, Shots);
+		Run("tap 1170 60");
+		for (int i = 1; i <= 15; i++) Run("pot ball_" + i);
+		Next();
+		Assert.True(Shown("label \"YOU WIN...\""));
 		Run("tap 640 545", "wait 0.02");
 		Assert.Equal(7, Shots);
 		ClearLevelThree();
