@@ -314,10 +314,9 @@ public class Controller : MonoBehaviour {
 		if ((Input.touchCount > 0) && atom && !khed && !mset && !cue_point){
 		
 		Touch touch = Input.GetTouch(0);
-		TouchPhase phase = Input.GetTouch(0).phase;
-		if (phase == TouchPhase.Began){ 
+		if (touch.phase == TouchPhase.Began){ 
 		startPos = touch.position;}
-		else if (phase == TouchPhase.Moved){
+		else if (touch.phase == TouchPhase.Moved){
 		endPos = touch.position;
 		force = endPos - startPos;
 		
@@ -341,7 +340,7 @@ public class Controller : MonoBehaviour {
 			}
 		}
 		}
-		else if (phase == TouchPhase.Ended){
+		else if (touch.phase == TouchPhase.Ended){
 		amb = 0;  
 		}
 		}
@@ -579,9 +578,9 @@ public class Controller : MonoBehaviour {
 	if(mode==0){
 	GUI.DrawTexture(new Rect(native_width/2-(gameover.width/2), 200, gameover.width, gameover.height), gameover);
 	if(ywyl)
-	GUI.Label (new Rect(0,340,1280,100), "YOU WIN...",newStyle);
+	GUI.Label (new Rect(0,340,native_width,100), "YOU WIN...",newStyle);
 	else
-	GUI.Label (new Rect(0,340,1280,100), "YOU LOSE...",newStyle);
+	GUI.Label (new Rect(0,340,native_width,100), "YOU LOSE...",newStyle);
 	if(GUI.Button (new Rect((native_width/2)-125,470,250,150), "", restart)){
 	if(PlayerPrefs.GetInt("sound")==0)audio.PlayOneShot(hit_sound);
 	Application.LoadLevel (Application.loadedLevelName);
@@ -592,7 +591,7 @@ public class Controller : MonoBehaviour {
 	if(ywyl){
 	if(level_no==10){
 	GUI.DrawTexture(new Rect(native_width/2-(cong.width/2), native_height/2-(cong.height/2), cong.width, cong.height), cong);
-	if(GUI.Button(new Rect(0,0,1280,800), "", labelStyle))
+	if(GUI.Button(new Rect(0,0,native_width,native_height), "", labelStyle))
 	Application.LoadLevel("mainmenu");
 	}
 	else{
@@ -659,11 +658,11 @@ public class Controller : MonoBehaviour {
 	else if(mset){
 	if(mode==1)
 	if(!fs)
-	GUI.Label(new Rect(0,0,1280,100),"Place The CueBall...",newStyle);
+	GUI.Label(new Rect(0,0,native_width,100),"Place The CueBall...",newStyle);
 	else
-	GUI.Label(new Rect(0,0,1280,100),"BALL IN HAND...",newStyle);
+	GUI.Label(new Rect(0,0,native_width,100),"BALL IN HAND...",newStyle);
 	else if(mode==0)
-	GUI.Label(new Rect(0,0,1280,100),"Place The CueBall...",newStyle);
+	GUI.Label(new Rect(0,0,native_width,100),"Place The CueBall...",newStyle);
 	
 	if(GUI.Button(new Rect(1070,10,200,100), "", done)){
 	mset =false; 
@@ -702,12 +701,11 @@ public class Controller : MonoBehaviour {
 	regen();}
 	}
 	else if(cue_point){
-	GUI.DrawTexture(new Rect(0,0,1280,800), dark);
+	GUI.DrawTexture(new Rect(0,0,native_width,native_height), dark);
 	if(GUI.RepeatButton (new Rect(native_width/2-200,native_height/2-200,400,400), "",cueball) && Input.touchCount > 0){
 	
 	Touch touch = Input.GetTouch(0);
-	TouchPhase phase = Input.GetTouch(0).phase;
-	if (phase == TouchPhase.Moved){ 
+	if (touch.phase == TouchPhase.Moved){ 
 	// Touch positions are screen pixels with y counted from the bottom: the GUI scale brings them
 	// to the layout, and 750 minus y turns it toward GUI's top-down axis.
 	mpos = touch.position;
@@ -822,7 +820,7 @@ public class Controller : MonoBehaviour {
 	// Drawn last so it covers every other GUI element.
 	if(isload){
 	print("loading bar");
-	GUI.DrawTexture(new Rect(0,0,1280,800), loadingtex);
+	GUI.DrawTexture(new Rect(0,0,native_width,native_height), loadingtex);
 	}
 	
 	}
