@@ -47,13 +47,13 @@ public class Controller : MonoBehaviour {
 	float native_width = 1280;
 	float native_height = 800;
 	
-	float mango;
+	float power_time;
 	
 	static public float variable;
 	float stime;
 	float svalue;
 	
-	float amb;
+	float turn_time;
 	public static float rem_time;
 	
 	float hph;
@@ -290,13 +290,13 @@ public class Controller : MonoBehaviour {
 	if (Application.isEditor){
 		
 		if (Input.GetMouseButton (0) == true && atom && !khed && !mset && !cue_point){
-		amb += Time.deltaTime;
-		// amb grows while the button is held and Lerp caps it at 1, so turning ramps up to 1
+		turn_time += Time.deltaTime;
+		// turn_time grows while the button is held and Lerp caps it at 1, so turning ramps up to 1
 		// degree per frame.
-		transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, -1, amb));
-		danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, -1, amb));
+		transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, -1, turn_time));
+		danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, -1, turn_time));
 		}
-		else{amb = 0;}
+		else{turn_time = 0;}
 	}
 	else{
 		
@@ -322,9 +322,9 @@ public class Controller : MonoBehaviour {
 		
 			if(!mset){
 			if (mycam){
-			amb += Time.deltaTime;
-			transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, touch.deltaPosition.y+touch.deltaPosition.x, amb));
-			danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, touch.deltaPosition.y+touch.deltaPosition.x, amb));
+			turn_time += Time.deltaTime;
+			transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, touch.deltaPosition.y+touch.deltaPosition.x, turn_time));
+			danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, touch.deltaPosition.y+touch.deltaPosition.x, turn_time));
 			}
 			else{
 				// if ball goes below the plane else it will freeze
@@ -332,16 +332,16 @@ public class Controller : MonoBehaviour {
 				transform.position += new Vector3(0, 0.2f, 0);
 				else if(touch.deltaPosition.y < -3 && lleft)
 				transform.position -= new Vector3(0, 0.2f, 0);
-				amb += Time.deltaTime;
+				turn_time += Time.deltaTime;
 				// force is measured from where the touch began, so turning speeds up with drag
-				// distance: 200 px right gives up to 10 degrees per frame once amb reaches 1.
-				transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, force.x/20, amb));
-				danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, force.x/20, amb));
+				// distance: 200 px right gives up to 10 degrees per frame once turn_time reaches 1.
+				transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, force.x/20, turn_time));
+				danda.transform.RotateAround(ball_main.transform.position, Vector3.up, Mathf.Lerp(0, force.x/20, turn_time));
 			}
 		}
 		}
 		else if (touch.phase == TouchPhase.Ended){
-		amb = 0;  
+		turn_time = 0;  
 		}
 		}
 	}
@@ -741,14 +741,14 @@ public class Controller : MonoBehaviour {
 	// one second. Lerp clamps its factor, so the exact 5 and 0 comparisons are reached. After 0.4
 	// s held from rest, variable is 2.
 	if(inc_dec%2==0){
-	mango += Time.deltaTime; 
-	variable = Mathf.Lerp(0,5, mango);
-	if(variable==5){mango=0; inc_dec++;}
+	power_time += Time.deltaTime; 
+	variable = Mathf.Lerp(0,5, power_time);
+	if(variable==5){power_time=0; inc_dec++;}
 	}
 	else{
-	mango += Time.deltaTime; 
-	variable = Mathf.Lerp(5,0,mango);
-	if(variable==0){mango=0; inc_dec++;}
+	power_time += Time.deltaTime; 
+	variable = Mathf.Lerp(5,0,power_time);
+	if(variable==0){power_time=0; inc_dec++;}
 	}
 	// Negative height draws the bar upward from y 605, up to 410 px at full power.
 	GUI.DrawTexture(new Rect (1230,605,63,-82*variable), pb);
@@ -756,7 +756,7 @@ public class Controller : MonoBehaviour {
 	//normal button_up
 	else if(Event.current.type == EventType.Repaint && !atom){
 	atom=true;
-	mango=0;
+	power_time=0;
 	inc_dec=0;
 	stime=0;
 	dir = Camera.main.transform.forward;
