@@ -78,12 +78,12 @@ public class Controller : MonoBehaviour {
 	bool isGameOver;
 	bool isGamePaused;
 	
-	bool atom;
+	bool hit_up;
 	bool shot;
 	
 	bool ywyl;
 	public static bool mset;
-	bool khed;
+	bool shooting;
 	
 	bool lleft;
 	bool rrite;
@@ -229,8 +229,8 @@ public class Controller : MonoBehaviour {
 		mset = true;
 		manna_set();
 		danda.SetActive(false);
-		khed = false;
-		atom = true;
+		shooting = false;
+		hit_up = true;
 		
 		lleft = true;
 		rrite = true;
@@ -289,7 +289,7 @@ public class Controller : MonoBehaviour {
 		
 	if (Application.isEditor){
 		
-		if (Input.GetMouseButton (0) == true && atom && !khed && !mset && !cue_point){
+		if (Input.GetMouseButton (0) == true && hit_up && !shooting && !mset && !cue_point){
 		turn_time += Time.deltaTime;
 		// turn_time grows while the button is held and Lerp caps it at 1, so turning ramps up to 1
 		// degree per frame.
@@ -311,7 +311,7 @@ public class Controller : MonoBehaviour {
 		else
 		lleft = true;
 		
-		if ((Input.touchCount > 0) && atom && !khed && !mset && !cue_point){
+		if ((Input.touchCount > 0) && hit_up && !shooting && !mset && !cue_point){
 		
 		Touch touch = Input.GetTouch(0);
 		if (touch.phase == TouchPhase.Began){ 
@@ -349,7 +349,7 @@ public class Controller : MonoBehaviour {
 	
 	
 	//raycast for end point of stick
-	if(!khed && !mset){
+	if(!shooting && !mset){
 	// fwd.y is never assigned, so the aim ray runs level from the ball along the camera's
 	// horizontal heading. On a miss the line keeps its last two points.
 	fwd.x = Camera.main.transform.TransformDirection(Vector3.forward).x;
@@ -419,7 +419,7 @@ public class Controller : MonoBehaviour {
 	//coroutines
 	IEnumerator action(){
 	dir = Camera.main.transform.forward;
-	khed = true;
+	shooting = true;
 	cammove();
 	// dir was captured at release. danda is pulled back, then after 0.4 s pushed forward; at power
 	// 5 the forces are 2000 and 5000 per axis factor.
@@ -487,7 +487,7 @@ public class Controller : MonoBehaviour {
 	top_cam.SetActive(true);
 	else
 	top_cam.SetActive(false);
-	khed = false;
+	shooting = false;
 	// Each new shot begins with bounciness 0.5 until a hit point is chosen.
 	bounce.bounciness = .5f;
 	mpos = new Vector2(140,370);
@@ -729,14 +729,14 @@ public class Controller : MonoBehaviour {
 	}
 	else{
 	
-	if(!khed && !cue_point){
+	if(!shooting && !cue_point){
 	//printing power bar
 	GUI.DrawTexture(new Rect (1230,175,63,450), pb_bg);
 	
 	//inverted power bar coding
 	//normal button_down
 	if (GUI.RepeatButton (new Rect(native_width-128,native_height-128,128,128), "", hit_btn)){
-	atom=false;
+	hit_up=false;
 	// Power swings between 0 and 5 while held: even inc_dec rises, odd falls, each sweep taking
 	// one second. Lerp clamps its factor, so the exact 5 and 0 comparisons are reached. After 0.4
 	// s held from rest, variable is 2.
@@ -754,13 +754,13 @@ public class Controller : MonoBehaviour {
 	GUI.DrawTexture(new Rect (1230,605,63,-82*variable), pb);
 	}
 	//normal button_up
-	else if(Event.current.type == EventType.Repaint && !atom){
-	atom=true;
+	else if(Event.current.type == EventType.Repaint && !hit_up){
+	hit_up=true;
 	power_time=0;
 	inc_dec=0;
 	stime=0;
 	dir = Camera.main.transform.forward;
-	if(!khed)
+	if(!shooting)
 	StartCoroutine(action());
 	}
 	if(GUI.Button(new Rect(10,550,100,100), "", point))
