@@ -81,12 +81,12 @@ public class Controller : MonoBehaviour {
 	bool hit_up;
 	bool shot;
 	
-	bool ywyl;
+	bool won;
 	public static bool mset;
 	bool shooting;
 	
-	bool lleft;
-	bool rrite;
+	bool can_lower;
+	bool can_raise;
 	
 	bool mycam;
 	
@@ -232,8 +232,8 @@ public class Controller : MonoBehaviour {
 		shooting = false;
 		hit_up = true;
 		
-		lleft = true;
-		rrite = true;
+		can_lower = true;
+		can_raise = true;
 		fs = false;
 		next = false;
 		mana = false;
@@ -302,14 +302,14 @@ public class Controller : MonoBehaviour {
 		
 		// Limits the top view's vertical drag to camera heights between 23 and 40.
 		if(transform.position.y>= 40)
-		rrite = false;
+		can_raise = false;
 		else
-		rrite = true;
+		can_raise = true;
 		
 		if(transform.position.y<= 23)
-		lleft = false;
+		can_lower = false;
 		else
-		lleft = true;
+		can_lower = true;
 		
 		if ((Input.touchCount > 0) && hit_up && !shooting && !mset && !cue_point){
 		
@@ -328,9 +328,9 @@ public class Controller : MonoBehaviour {
 			}
 			else{
 				// if ball goes below the plane else it will freeze
-				if(touch.deltaPosition.y > 3 && rrite)
+				if(touch.deltaPosition.y > 3 && can_raise)
 				transform.position += new Vector3(0, 0.2f, 0);
-				else if(touch.deltaPosition.y < -3 && lleft)
+				else if(touch.deltaPosition.y < -3 && can_lower)
 				transform.position -= new Vector3(0, 0.2f, 0);
 				turn_time += Time.deltaTime;
 				// force is measured from where the touch began, so turning speeds up with drag
@@ -456,12 +456,12 @@ public class Controller : MonoBehaviour {
 	// Loss is tested before win, but a cleared table with no shots left still counts as a win,
 	// since the first test needs balls remaining.
 	if((nos<1) && (gaind.transform.childCount!=0)){
-	ywyl=false;
+	won=false;
 	Time.timeScale = 0;
 	isGameOver = true;
 	}
 	else if(gaind.transform.childCount==0){
-	ywyl=true;
+	won=true;
 	Time.timeScale = 0;
 	isGameOver = true;
 	}
@@ -469,14 +469,14 @@ public class Controller : MonoBehaviour {
 	else if(mode==1){
 	nos = nos-1;
 	if((nos<1) && (gaind.transform.childCount!=0)){
-	ywyl=false;
+	won=false;
 	Time.timeScale = 0;
 	isGameOver = true;
 	}
 	else if(gaind.transform.childCount==0){
 	// Unlocks the next level under its number as a string; winning level 3 writes key "4".
 	PlayerPrefs.SetInt((level_no+1).ToString(),1);
-	ywyl=true;
+	won=true;
 	Time.timeScale = 0;
 	print("abc");
 	isGameOver = true;
@@ -577,7 +577,7 @@ public class Controller : MonoBehaviour {
 	GUI.DrawTexture(new Rect (0,0,native_width,native_height), dark);
 	if(mode==0){
 	GUI.DrawTexture(new Rect(native_width/2-(gameover.width/2), 200, gameover.width, gameover.height), gameover);
-	if(ywyl)
+	if(won)
 	GUI.Label (new Rect(0,340,native_width,100), "YOU WIN...",newStyle);
 	else
 	GUI.Label (new Rect(0,340,native_width,100), "YOU LOSE...",newStyle);
@@ -588,7 +588,7 @@ public class Controller : MonoBehaviour {
 	
 	}
 	else if(mode==1){
-	if(ywyl){
+	if(won){
 	if(level_no==10){
 	GUI.DrawTexture(new Rect(native_width/2-(cong.width/2), native_height/2-(cong.height/2), cong.width, cong.height), cong);
 	if(GUI.Button(new Rect(0,0,native_width,native_height), "", labelStyle))
