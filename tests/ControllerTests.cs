@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test plays the game through the host's commands, on the example's own scene.
-public class JobsTests {
+public class ControllerTests {
 	static void Run(params string[] lines) {
 		foreach (string line in lines) Host.Run(line);
 	}
